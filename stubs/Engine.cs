@@ -92,7 +92,7 @@ namespace UnityEngine
                 foreach (BoxCollider b in cols.Where(c => c != a && a.Overlaps(c)))
                 {
                     overlapping.Add((a, b));
-                    if (!touching.Contains((a, b)))
+                    if (!touching.Contains((a, b)) && !overlapping.Contains((b, a)))
                     {
                         a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Call(m, "OnTriggerEnter", b));
                         b.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Call(m, "OnTriggerEnter", a));

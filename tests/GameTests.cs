@@ -172,15 +172,22 @@ public class GameTests
         Assert.Equal((30, 150), (gun.bulletsLeftMag, gun.ammoLeft));
     }
 
-    [Fact]
-    public void ZombieDiesCountsAndDropsOnLowRolls()
+    // A zombie killed with the given drop rolls.
+    static GameObject Kill(float ammoRoll, float medkitRoll)
     {
         GameObject zombie = Spawn(spawner.enemies, 3, -1.8f, 20);
         Do("wait 0");
         healthController health = zombie.GetComponent<healthController>();
-        Set(health, "num", 2.5f);
-        Set(health, "num2", 1.0f);
+        Set(health, "num", ammoRoll);
+        Set(health, "num2", medkitRoll);
         health.ApplyDamage(100);
+        return zombie;
+    }
+
+    [Fact]
+    public void ZombieDiesCountsAndDropsOnLowRolls()
+    {
+        GameObject zombie = Kill(2.5f, 1.0f);
         Assert.Equal(1, healthController.killCount);
         Assert.Equal(new Vector3(zombie.transform.position.x, 0, zombie.transform.position.z), Object.FindObjectsOfType<ammoBox>().Single().transform.position);
         Assert.Single(Object.FindObjectsOfType<medicBox>());
@@ -196,7 +203,7 @@ public class GameTests
     [Fact]
     public void BossDeathShowsTheWinScreen()
     {
-        GameObject boss = Spawn(spawner.boss, 0, -1.8f, 20);
+        Spawn(spawner.boss, 0, -1.8f, 20);
         Do("fire 0.55");
         Assert.Equal(1, healthControllerBoss.killCount);
         Assert.DoesNotContain("win", Do("wait 2.8"));
@@ -344,12 +351,7 @@ public class GameTests
     [Fact]
     public void HighRollsDropNothing()
     {
-        GameObject zombie = Spawn(spawner.enemies, 3, -1.8f, 20);
-        Do("wait 0");
-        healthController health = zombie.GetComponent<healthController>();
-        Set(health, "num", 3f);
-        Set(health, "num2", 2f);
-        health.ApplyDamage(100);
+        Kill(3, 2);
         Assert.Empty(Object.FindObjectsOfType<ammoBox>());
         Assert.Empty(Object.FindObjectsOfType<medicBox>());
     }
