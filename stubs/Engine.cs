@@ -34,24 +34,18 @@ namespace UnityEngine
             }
             Time.deltaTime = seconds * Time.timeScale;
             now += Time.deltaTime;
-            foreach (GameObject o in objects.ToList())
+            // Start comes before a behaviour's first physics step, trigger or Update.
+            Each(b =>
             {
-                foreach (Behaviour b in o.components.OfType<Behaviour>().ToList())
+                if (!b.started)
                 {
-                    if (!b.enabled || !o.activeInHierarchy)
-                    {
-                        continue;
-                    }
-                    if (!b.started)
-                    {
-                        b.started = true;
-                        Call(b, "Start");
-                    }
-                    Call(b, "FixedUpdate");
-                    Call(b, "Update");
+                    b.started = true;
+                    Call(b, "Start");
                 }
-            }
+            });
+            Each(b => Call(b, "FixedUpdate"));
             Triggers();
+            Each(b => Call(b, "Update"));
             // Invokes, coroutines and destroys that fell due; what they start waits a frame.
             var due = timers.FindAll(t => t.due <= now);
             timers.RemoveAll(t => t.due <= now);
@@ -63,6 +57,21 @@ namespace UnityEngine
                 }
             }
             Input.keysDown.Clear();
+        }
+
+        // On each enabled behaviour of the running scene's active objects.
+        static void Each(Action<Behaviour> act)
+        {
+            foreach (GameObject o in objects.ToList())
+            {
+                foreach (Behaviour b in o.components.OfType<Behaviour>().ToList())
+                {
+                    if (b.enabled && o.activeInHierarchy)
+                    {
+                        act(b);
+                    }
+                }
+            }
         }
 
         // The whole running scene gives way to the one that the host builds under that name.
