@@ -305,7 +305,7 @@ public static class Program
     }
 
     // Sets a private [SerializeField] field, as the inspector does.
-    static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

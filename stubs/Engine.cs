@@ -103,12 +103,17 @@ namespace UnityEngine
                     overlapping.Add((a, b));
                     if (!touching.Contains((a, b)) && !overlapping.Contains((b, a)))
                     {
-                        a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Call(m, "OnTriggerEnter", b));
-                        b.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Call(m, "OnTriggerEnter", a));
+                        Enter(a, b);
+                        Enter(b, a);
                     }
                 }
             }
             touching = overlapping;
+        }
+
+        static void Enter(Collider collider, Collider other)
+        {
+            collider.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Call(m, "OnTriggerEnter", other));
         }
     }
 

@@ -1,7 +1,6 @@
 // One test a job of shared/JOBS.md, through the host's scenes and commands, then the rules the
 // jobs rest on.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.Characters.FirstPerson;
@@ -27,9 +26,7 @@ public class GameTests
     static string Load(string scene)
     {
         SceneManager.LoadScene(scene);
-        string screen = Do("wait 0");
-        AudioSource.played.Clear();
-        return screen;
+        return Do("wait 0");
     }
 
     static string Do(string command) => Program.Execute(command);
@@ -39,8 +36,6 @@ public class GameTests
     static weapon gun => Program.gun.GetComponent<weapon>();
 
     static GameObject Spawn(GameObject template, float x, float y, float z) => Object.Instantiate(template, new Vector3(x, y, z), Quaternion.identity);
-
-    static void Set(object target, string field, object value) => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
 
@@ -178,8 +173,8 @@ public class GameTests
         GameObject zombie = Spawn(spawner.enemies, 3, -1.8f, 20);
         Do("wait 0");
         healthController health = zombie.GetComponent<healthController>();
-        Set(health, "num", ammoRoll);
-        Set(health, "num2", medkitRoll);
+        Program.Set(health, "num", ammoRoll);
+        Program.Set(health, "num2", medkitRoll);
         health.ApplyDamage(100);
         return zombie;
     }
