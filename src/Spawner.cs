@@ -106,14 +106,11 @@ public class Spawner : MonoBehaviour
             Invoke("disableClearedUI", 5);
             wipe();
             stop = false;
-            // Each cleared wave starts a fresh spawn loop after startWait.
+            // Each cleared wave ends the running spawn loop and starts a fresh one after startWait.
+            StopAllCoroutines();
             StartCoroutine(waitSpawner());
             wavecount = wavecount + 1;
             spawnCount = 0;
-            // This changes the prefab, so every later spawn is stronger: with the field defaults,
-            // damage is 10, 20, 30 and speed 4, 5, 6 over waves 1 to 3.
-            enemies.GetComponent<enemyMove>().damage += 10.0f;
-            enemies.GetComponent<enemyMove>().moveSpeed += 1;
             healthController.killCount = 0;
         }
 
@@ -158,6 +155,10 @@ public class Spawner : MonoBehaviour
             GameObject go = Instantiate(enemies,spawnPos + transform.TransformPoint(0, 0, 0), gameObject.transform.rotation) as GameObject;
             // The tag lets wipe find every regular enemy.
             go.tag = "clones";
+            // Each wave's clones are stronger, and the prefab stays as it is for the next game: with
+            // the field defaults, damage is 10, 20, 30 and speed 4, 5, 6 over waves 1 to 3.
+            go.GetComponent<enemyMove>().damage += 10.0f * (wavecount - 1);
+            go.GetComponent<enemyMove>().moveSpeed += wavecount - 1;
             // spawnWait is re-rolled every frame in Update, so each gap uses the latest roll.
             yield return new WaitForSeconds(spawnWait);
         }

@@ -30,6 +30,11 @@ public class weapon : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        // While paused the gun reads no input, so a click on a pause menu button fires no shot.
+        if (Time.timeScale == 0f)
+        {
+            return;
+        }
         if (Input.GetButton("Fire1"))
         {
             if(bulletsLeftMag > 0)

@@ -140,12 +140,25 @@ namespace UnityEngine
             Engine.Later(time, this, () => Engine.Call(this, methodName));
         }
 
+        int stops;
+
         // Runs at once up to the first yield, then resumes after each WaitForSeconds.
         public void StartCoroutine(IEnumerator routine)
         {
-            if (routine.MoveNext())
+            Resume(routine, stops);
+        }
+
+        // Ends every coroutine this behaviour runs; its invokes go on.
+        public void StopAllCoroutines()
+        {
+            stops++;
+        }
+
+        void Resume(IEnumerator routine, int run)
+        {
+            if (run == stops && routine.MoveNext())
             {
-                Engine.Later((routine.Current as WaitForSeconds)?.seconds ?? 0, this, () => StartCoroutine(routine));
+                Engine.Later((routine.Current as WaitForSeconds)?.seconds ?? 0, this, () => Resume(routine, run));
             }
         }
     }

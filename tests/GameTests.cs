@@ -88,6 +88,7 @@ public class GameTests
     [Fact]
     public void ClearedWaveWipesLeftoversAndStrengthensTheNextWave()
     {
+        spawner.spawnLeastWait = spawner.spawnMostWait = 1;
         GameObject leftover = Spawn(spawner.enemies, 0, -1.8f, 20);
         leftover.tag = "clones";
         healthController.killCount = 20;
@@ -95,10 +96,16 @@ public class GameTests
         Assert.False(leftover.GetComponent<BoxCollider>().enabled);
         Assert.True(leftover.GetComponent<Animator>().GetBool("dead"));
         Assert.Empty(Object.FindObjectsOfType<ammoBox>());
-        Assert.Equal((0, 2, 20f, 5f), (healthController.killCount, spawner.wavecount, spawner.enemies.GetComponent<enemyMove>().damage, spawner.enemies.GetComponent<enemyMove>().moveSpeed));
+        Assert.Equal((0, 2), (healthController.killCount, spawner.wavecount));
         Assert.DoesNotContain("cleared", Do("wait 5"));
         Assert.False(leftover);
         Assert.Contains("wave: Wave 2", Do("wait 0"));
+        // The first wave's loop was still waiting: only the new one spawns, a zombie a second from
+        // 3 s, each stronger, while the prefab keeps its values for the next game.
+        enemyMove[] next = Tagged("clones").Select(c => c.GetComponent<enemyMove>()).ToArray();
+        Assert.InRange(next.Length, 2, 3);
+        Assert.All(next, e => Assert.Equal((20f, 5f), (e.damage, e.moveSpeed)));
+        Assert.Equal((10f, 4f), (spawner.enemies.GetComponent<enemyMove>().damage, spawner.enemies.GetComponent<enemyMove>().moveSpeed));
     }
 
     [Fact]
