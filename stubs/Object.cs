@@ -134,13 +134,14 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
+        // Coroutines started before the latest StopAllCoroutines no longer resume.
+        int stops;
+
         // Calls the method, private ones too, after that much game time unless the object is gone.
         public void Invoke(string methodName, float time)
         {
             Engine.Later(time, this, () => Engine.Call(this, methodName));
         }
-
-        int stops;
 
         // Runs at once up to the first yield, then resumes after each WaitForSeconds.
         public void StartCoroutine(IEnumerator routine)
