@@ -152,7 +152,7 @@ public class Spawner : MonoBehaviour
             spawnCount = spawnCount + 1;
             // TransformPoint(0, 0, 0) is the spawner's world position, so offsets are centred on
             // it.
-            GameObject go = Instantiate(enemies,spawnPos + transform.TransformPoint(0, 0, 0), gameObject.transform.rotation) as GameObject;
+            GameObject go = Instantiate(enemies,spawnPos + transform.TransformPoint(0, 0, 0), gameObject.transform.rotation);
             // The tag lets wipe find every regular enemy.
             go.tag = "clones";
             // Each wave's clones are stronger, and the prefab stays as it is for the next game: with
