@@ -17,8 +17,8 @@ public class healthController : MonoBehaviour
     public GameObject medicBox;
     public GameObject ammoBox;
 
-    private float num;
-    private float num2;
+    private float ammoRoll;
+    private float medkitRoll;
 
     public float getHealth()
     {
@@ -41,8 +41,8 @@ public class healthController : MonoBehaviour
     /// </summary>
     void Update(){
         //keep checking values
-        num = Random.Range(0, 10);
-        num2 = Random.Range(0, 10);
+        ammoRoll = Random.Range(0, 10);
+        medkitRoll = Random.Range(0, 10);
     }
 
 	public void ApplyDamage(float damage)
@@ -53,14 +53,14 @@ public class healthController : MonoBehaviour
         {
             // Integer Range(0, 10) gives 0 to 9, so 0, 1 and 2 pass: a 30% ammo chance. The medkit
             // check passes 0 and 1: 20%.
-            if(num <= 2.5f){
+            if(ammoRoll <= 2.5f){
                 //generate a stash to pick up ammo
                 Vector3 spawnPos = this.gameObject.transform.position;
                 // Pickups spawn at ground height 0, not at the enemy's height.
                 spawnPos.y = 0;
                 Instantiate(ammoBox, spawnPos, this.gameObject.transform.rotation);
             }
-            if(num2 <= 1.0f){
+            if(medkitRoll <= 1.0f){
                 //generate a medkit
                 Vector3 spawnPos = this.gameObject.transform.position;
                 spawnPos.y = 0;

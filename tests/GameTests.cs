@@ -180,8 +180,8 @@ public class GameTests
         GameObject zombie = Spawn(spawner.enemies, 3, -1.8f, 20);
         Do("wait 0");
         healthController health = zombie.GetComponent<healthController>();
-        Program.Set(health, "num", ammoRoll);
-        Program.Set(health, "num2", medkitRoll);
+        Program.Set(health, "ammoRoll", ammoRoll);
+        Program.Set(health, "medkitRoll", medkitRoll);
         health.ApplyDamage(100);
         return zombie;
     }
