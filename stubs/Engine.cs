@@ -88,7 +88,7 @@ namespace UnityEngine
 
         internal static IEnumerable<BoxCollider> Colliders()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()).Where(c => c.enabled);
+            return Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled);
         }
 
         // OnTriggerEnter, once, when a trigger first overlaps another collider, on both objects.
