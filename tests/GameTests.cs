@@ -63,8 +63,7 @@ public class GameTests
     [Fact]
     public void AmbientSoundPlaysOnceAtStart()
     {
-        SceneManager.LoadScene("tutorial01");
-        Assert.Contains("sounds: ambient\n", Do("wait 0"));
+        Assert.Contains("sounds: ambient\n", Load("tutorial01"));
         Assert.Contains("sounds: \n", Do("wait 2"));
     }
 
